@@ -1,0 +1,34 @@
+using Microsoft.Xna.Framework.Content;
+
+namespace XmlContentGameDialog
+{
+    public class GameDialog
+    {
+        private string _textTag;
+        private short _textId;
+        private string _textMessage;
+
+        public string TextTag { get => _textTag; set => _textTag = value; }
+        public short TextId { get => _textId; set => _textId = value; }
+        public string TextMessage { get => _textMessage; set => _textMessage = value; }
+    }
+
+    /// <summary>
+    /// Runtime counterpart of the content writer: XNA maps serialized GameDialog assets to this
+    /// reader when Content.Load runs.
+    /// </summary>
+    public class GameDialogContentReader : ContentTypeReader<GameDialog>
+    {
+        protected override GameDialog Read(ContentReader input, GameDialog existingInstance)
+        {
+            // existingInstance is ignored, so each read yields a new object.
+            GameDialog gameDialogGameText = new GameDialog();
+            // Field order must match the writer exactly (string, Int16, string); any mismatch
+            // misreads the stream.
+            gameDialogGameText.TextTag = input.ReadString();
+            gameDialogGameText.TextId = input.ReadInt16();
+            gameDialogGameText.TextMessage = input.ReadString();
+            return gameDialogGameText;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace BizzyBee
+{
+    /// <summary>
+    /// Whether the boost gauge is drawn on screen.
+    /// </summary>
+    public enum BoostGaugeVisibility
+    {
+        Show,
+        Hide
+        
+    }
+}
