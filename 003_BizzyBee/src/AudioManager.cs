@@ -189,6 +189,7 @@ namespace BizzyBee
         #region Play Sound Effects
         public void PlayFlowerReset()
         {
+            AddSound(_flowerReset, _fXVolume, 0, 0);
         }
         public void PlayStigmaHit()
         {

@@ -357,7 +357,7 @@ namespace BizzyBee
                 spriteBatch.Draw(SpriteTexture, Position, null, SpriteColor, this.SpriteRotation, SpriteCenter, this.Scale, SpriteEffects.None, 0f);
                 spriteBatch.End();
             }
-            if (_boostGaugeVisibility == BoostGaugeVisibility.Visible)
+            if (_boostGaugeVisibility == BoostGaugeVisibility.Show)
             {
                 _boostGauge.Draw(this, gameTime);
             }

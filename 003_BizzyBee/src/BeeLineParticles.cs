@@ -3,7 +3,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using AppData;
 using Microsoft.Xna.Framework.Input;
 using System.Collections.Generic;
 

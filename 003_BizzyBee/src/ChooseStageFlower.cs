@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Collections.Generic;
 using XmlContentFlower;
-using XmlContentGameText;
+using XmlContentGameDialog;
 
 namespace BizzyBee
 {

@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Input;
 using GameStateManagement;
 using System.Xml.Serialization;
 using XmlContentFlower;
-using AppData;
 
 
 #endregion

@@ -585,8 +585,8 @@ namespace BizzyBee
         }
 
         /// <summary>
-        /// Effect lengths are passed to StartEffectCountDown as 5, or 3 for Ghost. Normal, Six and
-        /// Eight flowers grant nothing.
+        /// Effect lengths are passed to StartEffectCountDown as 5, or 3 for Invisible. Plain,
+        /// ThickPetal and Pointy flowers grant nothing; a granted effect plays the power-up sound.
         /// </summary>
         private void HandleFlowerPowerUp(Flower theFlower, Bee thePlayer)
         {
@@ -595,42 +595,45 @@ namespace BizzyBee
 
                 switch (theFlower.FlowerType)
                 {
-                    case (int)Flower.FlowerType.Normal:
+                    case (int)FlowerTypeName.Plain:
                         break;
-                    case (int)Flower.FlowerType.Six:
+                    case (int)FlowerTypeName.ThickPetal:
                         break;
-                    case (int)Flower.FlowerType.Eight:
+                    case (int)FlowerTypeName.Pointy:
                         break;
-                    case (int)Flower.FlowerType.Twelve:
-                        thePlayer.EffectActive = (int)Bee.EffectList.LifeUp;
+                    case (int)FlowerTypeName.Shrink:
+                        thePlayer.EffectActive = (int)BeePowerUps.Shrink;
                         thePlayer.StartEffectCountDown(5);
                         break;
-                    case (int)Flower.FlowerType.SlowDown:
-                        thePlayer.EffectActive = (int)Bee.EffectList.SlowDown;
+                    case (int)FlowerTypeName.Enlarge:
+                        thePlayer.EffectActive = (int)BeePowerUps.Enlarge;
                         thePlayer.StartEffectCountDown(5);
                         break;
-                    case (int)Flower.FlowerType.Moody :
-                        thePlayer.EffectActive = (int)Bee.EffectList.Moody;
+                    case (int)FlowerTypeName.SlowDown:
+                        thePlayer.EffectActive = (int)BeePowerUps.SlowDown;
                         thePlayer.StartEffectCountDown(5);
                         break;
-                    case (int)Flower.FlowerType.SteelToe:
-                        thePlayer.EffectActive = (int)Bee.EffectList.Steel;
+                    case (int)FlowerTypeName.SpeedUp:
+                        thePlayer.EffectActive = (int)BeePowerUps.SpeedUp;
                         thePlayer.StartEffectCountDown(5);
                         break;
-                    case (int)Flower.FlowerType.BoostGauge:
-                        thePlayer.EffectActive = (int)Bee.EffectList.Boost;
+                    case (int)FlowerTypeName.FillBoost:
+                        thePlayer.EffectActive = (int)BeePowerUps.FillBoost;
                         thePlayer.StartEffectCountDown(5);
                         // Fills the boost reserve to 100 as well as starting the effect.
                         thePlayer.BoostReserve = 100f;
                         break;
-                    case (int)Flower.FlowerType.Ghost:
-                        thePlayer.EffectActive = (int)Bee.EffectList.Ghost;
+                    case (int)FlowerTypeName.Invisible:
+                        thePlayer.EffectActive = (int)BeePowerUps.Invisible;
                         thePlayer.StartEffectCountDown(3);
                         thePlayer.SpriteInvisible = true;
                         break;  
                 }
 
-
+                if (thePlayer.EffectActive != 0)
+                {
+                    _myAppDataSingle.GameAudioManager.PlayPowerUpEffect((BeePowerUps)thePlayer.EffectActive);
+                }
             }
         }
 

@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using XmlContentFlower;
-using XmlContentGameText;
+using XmlContentGameDialog;
 #endregion
 
 namespace BizzyBee
