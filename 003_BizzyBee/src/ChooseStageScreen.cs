@@ -388,14 +388,14 @@ namespace BizzyBee
 
             if (_myAppDataSingle.StageMapList[(_myAppDataSingle.ActiveStage - 1)].IsThereAPrevStage())
             {
-                // Arrows sit 60 pixels below the title-safe height; the left one uses the right
-                // arrow's origin, which only matches if both textures share a size.
-                Vector2 arrowLoc = new Vector2(titleSafeArea.X + (_triggerArrowLeft.Width / 2) - 20, titleSafeArea.Height + arrowOffsetY);
+                // Arrows sit 60 pixels above the bottom of the title-safe area; the left one uses
+                // the right arrow's origin, which only matches if both textures share a size.
+                Vector2 arrowLoc = new Vector2(titleSafeArea.X + (_triggerArrowLeft.Width / 2) - 20, titleSafeArea.Bottom - arrowOffsetY);
                 theBatch.Draw(_triggerArrowLeft, arrowLoc, null, Color.White, 0, arrowOrigin, scale, SpriteEffects.None, 0);
             }
             if (_myAppDataSingle.StageMapList[(_myAppDataSingle.ActiveStage - 1)].IsThereANextStage())
             {
-                Vector2 arrowLoc = new Vector2((titleSafeArea.X + titleSafeArea.Width) - (_triggerArrowRight.Width / 2) + 20, titleSafeArea.Height + arrowOffsetY);
+                Vector2 arrowLoc = new Vector2((titleSafeArea.X + titleSafeArea.Width) - (_triggerArrowRight.Width / 2) + 20, titleSafeArea.Bottom - arrowOffsetY);
                 theBatch.Draw(_triggerArrowRight, arrowLoc, null, Color.White, 0, arrowOrigin, scale, SpriteEffects.None, 0);
             }
         }
