@@ -38,6 +38,10 @@ namespace BizzyBee.Tests
             {
                 try
                 {
+                    // MonoGame takes the first thread that touches it as its UI thread; each game here runs on a new one.
+                    typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
+                        .GetField("_mainThreadId", BindingFlags.NonPublic | BindingFlags.Static)
+                        .SetValue(null, Environment.CurrentManagedThreadId);
                     using (BizzyBee game = new BizzyBee())
                     {
                         Game = game;
@@ -149,6 +153,18 @@ namespace BizzyBee.Tests
         protected void Until(Func<bool> condition, int maxFrames = 1200)
         {
             Run(condition, maxFrames);
+        }
+
+        /// <summary>Reads a private field, declared on the object's class or a base class.</summary>
+        protected static T Field<T>(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(target);
+            }
+            throw new MissingFieldException(name);
         }
 
         protected T Top<T>() where T : GameScreen
