@@ -19,11 +19,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         static BlendState ToBlendState(SpriteBlendMode blendMode)
         {
-            switch (blendMode)
-            {
-                case SpriteBlendMode.Additive: return BlendState.Additive;
-                default: return BlendState.AlphaBlend;
-            }
+            return blendMode == SpriteBlendMode.Additive ? BlendState.Additive : BlendState.AlphaBlend;
         }
     }
 }
