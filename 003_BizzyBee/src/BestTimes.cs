@@ -92,8 +92,9 @@ namespace BizzyBee
 
             }
 
-            // if new entry is last entry after reorder, there was no BestTime registered
-            if (bestTimesPrimitive[bestTimesPrimitive.GetUpperBound(0)] == elapsedTicks)
+            // if the stage was full and the new entry is last after reorder, it was dropped:
+            // there was no BestTime registered
+            if (targetIndex == 0 && bestTimesPrimitive[bestTimesPrimitive.GetUpperBound(0)] == elapsedTicks)
             {
                 return false;
             }

@@ -212,8 +212,8 @@ namespace BizzyBee
                                  Matrix.CreateTranslation(new Vector3(_position, 0.0f));
 
 
-            // The rectangle and transform use the scale at load time only; with animation on that
-            // scale is zero, and neither is updated as the sprite grows.
+            // The rectangle and transform use the scale at load time; with animation on that scale
+            // is zero, and Draw updates both as the sprite grows.
             _rectangle = CollisionHelper.CalculateBoundingRectangle
                 (new Rectangle(0,
                                 0,
@@ -261,6 +261,10 @@ namespace BizzyBee
                 {
                     _preAnimationPause--;
                 }
+
+                _transform = Matrix.CreateTranslation(new Vector3(-_center, 0.0f)) * Matrix.CreateScale(_scale) *
+                             Matrix.CreateRotationZ(_rotation) * Matrix.CreateTranslation(new Vector3(_position, 0.0f));
+                _rectangle = CollisionHelper.CalculateBoundingRectangle(new Rectangle(0, 0, _texture.Width, _texture.Height), _transform);
             }
 
 

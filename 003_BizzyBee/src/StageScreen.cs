@@ -533,17 +533,19 @@ namespace BizzyBee
                         int stigmaHit = 0;
                         foreach (Bee bee in _myAppDataSingle.BeePlayerList)
                         {
-                            playerPosition = bee.Position;
-                            playerPosition.Y -= 5;
-                            playerPosition.X -= 5;
+                            // Each bee's box is kept apart from the moving bee's probe, which the
+                            // later flowers still use.
+                            Vector2 beePosition = bee.Position;
+                            beePosition.Y -= 5;
+                            beePosition.X -= 5;
 
-                            playerTransform = Matrix.CreateScale(bee.Scale) * Matrix.CreateTranslation(new Vector3(playerPosition, 0));
-                            playerRectangle = CollisionHelper.CalculateBoundingRectangle(new Rectangle(0, 0, bee.SpriteTexture.Width/8, bee.SpriteTexture.Height/8), playerTransform);
+                            Matrix beeTransform = Matrix.CreateScale(bee.Scale) * Matrix.CreateTranslation(new Vector3(beePosition, 0));
+                            Rectangle beeRectangle = CollisionHelper.CalculateBoundingRectangle(new Rectangle(0, 0, bee.SpriteTexture.Width/8, bee.SpriteTexture.Height/8), beeTransform);
 
                             // takeAction is false here, so these checks only test for overlap and
                             // never mark petals.
-                            if (HasPlayerTouchedStigma(gameTime, flower, playerTransform, playerRectangle, false, bee) || //Checking for touching the stigma
-                                       HasPlayerTouchedAPetal(gameTime, flower, playerTransform, playerRectangle, false, bee)) //Checking for touching a petal
+                            if (HasPlayerTouchedStigma(gameTime, flower, beeTransform, beeRectangle, false, bee) || //Checking for touching the stigma
+                                       HasPlayerTouchedAPetal(gameTime, flower, beeTransform, beeRectangle, false, bee)) //Checking for touching a petal
                             {
                                 stigmaHit++;
                                 break;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 namespace BizzyBee.Tests
@@ -9,12 +10,14 @@ namespace BizzyBee.Tests
         public void RecordTimeKeepsTheFiveFastestInOrderPerStageAndPlayerCount()
         {
             var times = new BestTimes();
-            foreach (long ticks in new long[] { 70, 30, 50, 30, 90, 10, 60 })
-                times.RecordTime(1, 4, TimeSpan.FromTicks(ticks));
+            var kept = new List<bool>();
+            foreach (long ticks in new long[] { 70, 30, 50, 30, 90, 10, 60, 80 })
+                kept.Add(times.RecordTime(1, 4, TimeSpan.FromTicks(ticks)));
             times.RecordTime(2, 4, TimeSpan.FromTicks(40));
             times.RecordTime(2, 4, TimeSpan.FromTicks(20));
 
             Assert.Equal(new long[] { 10, 30, 30, 50, 60 }, times.BestTimeArrayOnePlayer[4]);
+            Assert.Equal(new[] { true, true, true, true, true, true, true, false }, kept);
             Assert.Equal(new long[] { 20, 40, 0, 0, 0 }, times.BestTimeArrayTwoPlayer[4]);
             Assert.Equal(new long[5], times.BestTimeArrayOnePlayer[3]);
             Assert.Equal(new long[5], times.BestTimeArrayOnePlayer[5]);

@@ -380,6 +380,8 @@ namespace BizzyBee.Tests
             Assert.True(On(() => ActiveParticles(flower.PollenPuff)) > 0);
             Assert.Equal(0f, On(() => Field<float>(flower.FlowerSmileyFace, "_scale")));
             Until(() => Field<float>(flower.FlowerSmileyFace, "_scale") > 0, 300);
+            Until(() => !Field<bool>(flower.FlowerSmileyFace, "_drawAnimation"), 300);
+            Assert.True(On(() => flower.FlowerSmileyFace.SmileyFaceRectangle.Contains(flower.Position)));
 
             // The last flower leaves its sound to the stage-complete one.
             sounds = Harvest(flowers.Skip(1));
@@ -433,6 +435,12 @@ namespace BizzyBee.Tests
                 Assert.Equal(FlowerCurrentState.Ready, flower.State.GetState());
                 Assert.Equal(flower.FlowerStigma.StigmaInitailColor, flower.FlowerStigma.StigmaColor);
             });
+
+            // A flower waiting Inbetween leaves the next flower to the moving bee's own probe.
+            Touch(StigmaPoint(flower));
+            Rectangle tip = On(() => flowers[1].PetalList.Select(p => p.PetalRectangle).OrderBy(r => r.Top).First());
+            Assert.Equal(new[] { "_flowerReset" }, Touch(new Vector2(tip.Center.X, tip.Top - 2) + Probe));
+            Assert.Equal(0, On(() => flowers[1].GetPetalHitCount()));
 
             // A harvested flower resets too, until every flower is harvested.
             Harvest(new[] { flower });
