@@ -94,11 +94,11 @@ namespace BizzyBee
         {
             // Only stopped instances at the front are removed; one still-playing sound keeps
             // everything queued behind it, even if those have finished.
-            for (int i = 0; i < _sounds.Count; i++)
+            while (_sounds.Count > 0)
             {
                 if (_sounds.Peek().State == SoundState.Stopped)
                 {
-                    _sounds.Dequeue();
+                    _sounds.Dequeue().Dispose();
                 }
                 else
                 {
@@ -197,7 +197,7 @@ namespace BizzyBee
         }
         public void PlayFloweResetTimerReached()
         {
-            AddSound(_stigmaHit, _fXVolume, 0, 0);
+            AddSound(_flowerReset, _fXVolume, 0, 0);
         }
         public void PlayStageComplete(bool NewHighScore)
         {
@@ -307,8 +307,8 @@ namespace BizzyBee
         /// </summary>
         private void PlayRandomSoundFromSoundSet(List<SoundEffect> SoundSet)
         {
-            // Picks the index from Capacity rather than Count.
-            int SoundIndex = AppMathHelper.RandomBetween(0, SoundSet.Capacity -1);
+            // Picks the index from Capacity rather than Count; the upper bound is exclusive.
+            int SoundIndex = AppMathHelper.RandomBetween(0, SoundSet.Capacity);
             AddSound(SoundSet[SoundIndex], _fXVolume, 0, 0); 
         }
 

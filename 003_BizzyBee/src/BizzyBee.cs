@@ -669,7 +669,8 @@ namespace BizzyBee
 
         /// <summary>
         /// Shown when options cannot be saved because the device is missing or disconnected.
-        /// Pressing A on the main player's controller closes it and runs LoadData again.
+        /// Pressing A on the main player's controller closes it, saves the options to the chosen
+        /// device and loads the data from it.
         /// </summary>
         public class DeviceRemoved : ErrorScreen
         {
@@ -687,9 +688,13 @@ namespace BizzyBee
                 if (input.IsNewButtonPress(Buttons.A, (_myAppSingle.TheGame.MainPlayer.Controller)))
                 {
                     ExitScreen();
-                    // LoadData shows the storage selector when the stored device is missing or
-                    // disconnected, which is the case that opened this screen.
-                    BizzyBee.LoadData();
+                    // GetStorageDevice shows the storage selector when the stored device is missing
+                    // or disconnected, which is the case that opened this screen.
+                    BizzyBee.GetStorageDevice(delegate(StorageDevice storageDevice)
+                    {
+                        FinishSaveGameOptions(storageDevice);
+                        FinishLoadData(storageDevice);
+                    });
                 }
                 else
                     base.HandleInput(input);

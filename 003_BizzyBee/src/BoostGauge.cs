@@ -68,7 +68,7 @@ namespace BizzyBee
         {
             _myAppDataSingle = AppDataSingle.GetSingle();
 
-            _spriteBatch = new SpriteBatch(_myAppDataSingle.TheGame.GraphicsDevice);
+            _spriteBatch = _myAppDataSingle.GameSpriteBatch;
 
             _boostGaugeOrigin = CalcBoostGaugePosition(thePlayerIndex, uiBounds);
 

@@ -122,9 +122,8 @@ namespace BizzyBee
             //Determine al pedal angles
 
             float TheAngle;
-            // Zero petals divides by zero here. Integer division truncates, so 7 petals sit 51
-            // degrees apart and end at 306, leaving a 54-degree gap back to 360.
-            int Increment = 360 / _petalList.Capacity;
+            // The circle is split evenly, so 7 petals sit about 51.4 degrees apart.
+            float Increment = 360f / _petalList.Capacity;
             Vector2 ThePosition = _position;
             TheAngle = 0;
 

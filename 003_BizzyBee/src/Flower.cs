@@ -295,16 +295,15 @@ namespace BizzyBee
             _petalList.Clear();
             _petalList.TrimExcess();
             // Capacity is used as the petal count from here on, both for the loop and in
-            // AreAllPetalsHit. A PetalCount of zero makes the next line divide by zero, and a
-            // negative one throws when Capacity is set.
+            // AreAllPetalsHit. A negative PetalCount throws when Capacity is set.
             _petalList.Capacity = PetalCount;
 
             //Petal being created
             Petal petalTmp;
             float radianToDraw = 0;
-            // Integer division of the circle. For example, 5 petals give 72° steps, but 7 petals
-            // give 51° steps at 0 to 306°, leaving a 54° last gap.
-            int q = 360 / _petalList.Capacity;
+            // Even division of the circle. For example, 5 petals give 72° steps and 7 petals about
+            // 51.4° steps.
+            float q = 360f / _petalList.Capacity;
                        
             //Create tmp vector position for flower center
             Vector2 PositionOffset = _position;

@@ -183,12 +183,14 @@ namespace BizzyBee
 
         /// <summary>
         /// Music is stopped before the base exit so it does not keep playing after the screen is
-        /// gone. This assumes LoadContent has already created _backgroundMusic.
+        /// gone, and the sprite batch LoadContent made is released. This assumes LoadContent has
+        /// already created _backgroundMusic.
         /// </summary>
         public override void ExitScreen()
         {
             _backgroundMusic.StopMusic();
             base.ExitScreen();
+            _spriteBatch.Dispose();
         }
         public override void LoadContent()
         {
@@ -300,8 +302,9 @@ namespace BizzyBee
                             b.LoadContent(_theGame.Content);
                             _beePlayerList.Add(b);
                             // Index 1 is the new bee only because the join is allowed while the
-                            // list has fewer than two entries.
+                            // list has fewer than two entries; one join a frame keeps it so.
                             _beePlayerList[1].PlayerGamePadIndex = player;
+                            break;
                         }
                     }
                 }
@@ -868,14 +871,13 @@ namespace BizzyBee
             Vector2 textPosition;
 
             string MessageToWrite = "Best Time: " + _myAppDataSingle.GameStageTimeManager.GetBestTimeString(_stageNumber);
-            // Centred on the full viewport width, not on the title-safe area. Length() of the
-            // measured size is used as the text width.
-            textPosition = new Vector2((_myAppDataSingle.TheGame.GraphicsDevice.Viewport.Width / 2) - (_screenFont.MeasureString(MessageToWrite).Length () / 2), titleSafeArea.Y + 10 );
+            // Centred on the full viewport width, not on the title-safe area.
+            textPosition = new Vector2((_myAppDataSingle.TheGame.GraphicsDevice.Viewport.Width / 2) - (_screenFont.MeasureString(MessageToWrite).X / 2), titleSafeArea.Y + 10 );
             _spriteBatch.DrawString(_screenFont, MessageToWrite, textPosition, _myAppDataSingle.GameTextColor);
 
             MessageToWrite = "Elapsed Time: " + _myAppDataSingle.GameStageTimeManager.GetTimeString();
             // Right-aligned to the title-safe edge.
-            textPosition = new Vector2(titleSafeArea.X + titleSafeArea.Width - _screenFont.MeasureString(MessageToWrite).Length(), titleSafeArea.Y + 10);
+            textPosition = new Vector2(titleSafeArea.X + titleSafeArea.Width - _screenFont.MeasureString(MessageToWrite).X, titleSafeArea.Y + 10);
             _spriteBatch.DrawString(_screenFont, MessageToWrite, textPosition, _myAppDataSingle.GameTextColor);
 
             _spriteBatch.End();

@@ -129,7 +129,7 @@ namespace BizzyBee.Tests
         }
 
         [Fact]
-        public void AnUnusableDeviceShowsDeviceRemovedAndALoadsAgain()
+        public void AnUnusableDeviceShowsDeviceRemovedAndASavesTheChosenOptionsThenLoads()
         {
             StartToOptions();
             OptionsState saved = On(() => Game.Options);
@@ -156,8 +156,9 @@ namespace BizzyBee.Tests
             }
             Press(Buttons.A);
             Until(() => !Game.screenManager.GetScreens().Any(s => s is BizzyBee.DeviceRemoved));
-            Assert.Equal(0.3f, On(() => Game.Options._musicLevel));
-            Assert.Equal(0.3f, On(() => MediaPlayer.Volume), 3);
+            Assert.Equal(chosen, On(() => Game.Options._musicLevel));
+            Assert.Equal(chosen, On(() => MediaPlayer.Volume), 3);
+            Assert.Equal(chosen, SavedFiles.Read<OptionsState>(SavedFiles.Options)._musicLevel);
         }
     }
 
