@@ -182,22 +182,22 @@ namespace BizzyBee
 
                     switch (EffectActive)
                     {
-                        // Codes 8 and 9, and any code not listed, leave scale and speed at their
-                        // current values.
-                        case 8:
+                        // FillBoost and Invisible, and any code not listed, leave scale and speed
+                        // at their current values.
+                        case (int)BeePowerUps.FillBoost:
                             break;
-                        case 9:
+                        case (int)BeePowerUps.Invisible:
                             break;
-                        case 1:
+                        case (int)BeePowerUps.Enlarge:
                             this.Scale = 0.5f;
                             break;
-                        case 2:
+                        case (int)BeePowerUps.Shrink:
                             this.Scale = 0.1f;
                             break;
-                        case 6:
+                        case (int)BeePowerUps.SlowDown:
                             this.SpeedFactor = 0.75f;
                             break;
-                        case 7:
+                        case (int)BeePowerUps.SpeedUp:
                             this.SpeedFactor = 9f;
                             break;
                     }

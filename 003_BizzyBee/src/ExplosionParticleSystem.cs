@@ -34,8 +34,8 @@ namespace BizzyBee
             maxNumParticles = 25;
 
             // About plus or minus pi/4 radians per second of spin.
-            minRotationSpeed = -0.7853982f;
-            maxRotationSpeed = 0.7853982f;
+            minRotationSpeed = -MathHelper.PiOver4;
+            maxRotationSpeed = MathHelper.PiOver4;
 
             spriteBlendMode = SpriteBlendMode.Additive;
 
