@@ -166,7 +166,7 @@ namespace BizzyBee
                 {
                     for (int i = 0; i < thisStageBestTimes.Length; i++)
                     {
-                        thisStageBestTimes[i] = (long)0;
+                        thisStageBestTimes[i] = 0;
                     }
                 }
                 

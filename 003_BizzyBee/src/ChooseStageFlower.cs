@@ -130,7 +130,7 @@ namespace BizzyBee
             string theSuffix = TextHelper.GetContentFileNameSuffix(FlowerType);
             for (int i = 0; i < _petalList.Capacity; i++)
             {
-                TheAngle = MathHelper.ToRadians((float)(i * Increment));
+                TheAngle = MathHelper.ToRadians(i * Increment);
                 // Every petal sits at the flower centre at half the flower's scale. Only the
                 // rotation spreads them around.
                 petal = new Petal(PetalColor, HitColor, TheAngle, ThePosition, _scale / 2, theSuffix);

@@ -174,12 +174,12 @@ namespace BizzyBee
 
             // Phase changes are driven from Draw, so the credits only advance while the screen is
             // being drawn.
-            if (_textColor.A == System.Convert.ToByte(255) && _activeFadeType == TextFadeType.FadeIn)
+            if (_textColor.A == 255 && _activeFadeType == TextFadeType.FadeIn)
             {
                 this._colorFadeTransition = 0;
                 _activeFadeType = TextFadeType.FadeOut;
             }
-            else if (_textColor.A == System.Convert.ToByte(0) && _activeFadeType == TextFadeType.FadeOut)
+            else if (_textColor.A == 0 && _activeFadeType == TextFadeType.FadeOut)
             {
                 _activeFadeType = TextFadeType.FadeIn;
                 this._colorFadeTransition = 0;

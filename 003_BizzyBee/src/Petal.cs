@@ -151,7 +151,7 @@ namespace BizzyBee
             _texture = theContentManager.Load<Texture2D>(_textureFileName);
             // The origin is the left edge at half height, so the petal pivots around its base. The
             // division is integer, so a texture 65 high gives 32.
-            _center = new Vector2(0, _texture.Height / 2 * 1);
+            _center = new Vector2(0, _texture.Height / 2);
 
             _colorData = new Color[_texture.Width * _texture.Height];
             PetalTexture.GetData<Color>(_colorData);
@@ -169,7 +169,7 @@ namespace BizzyBee
                 _transform);
             // A negative Inflate shrinks each side by that amount, so the box loses 20% in total.
             // For example, width 100 becomes 80, with X moved in by 10.
-            _rectangle.Inflate((int)((float)_rectangle.Width * -.1f), (int)((float)_rectangle.Height * -.1f));
+            _rectangle.Inflate((int)(_rectangle.Width * -.1f), (int)(_rectangle.Height * -.1f));
 
             _debugHandleTexture = theContentManager.Load<Texture2D>("whitepixel");
            

@@ -65,7 +65,7 @@ namespace BizzyBee
             // we only initialize the position when the cloud position is at the start
             if (_myAppDataSingle.CloudPosition.Equals(new Vector2(0,0)))
             {
-                _myAppDataSingle.SetCloudPosition(_screenwidth / 2, (int)(_screenheight / 2));
+                _myAppDataSingle.SetCloudPosition(_screenwidth / 2, _screenheight / 2);
             }
 
         }

@@ -820,9 +820,9 @@ namespace BizzyBee
             {
                 // The row arguments 3, 2 and 1 stack the three lines upward from the bottom of the
                 // title-safe area.
-                TextHelper.DrawButtonAtBottomCenter((short)3, "Stage Complete", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, null, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
-                TextHelper.DrawButtonAtBottomCenter((short)2, "Continue", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, _btnA, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
-                TextHelper.DrawButtonAtBottomCenter((short)1, "Replay", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, _btnY, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
+                TextHelper.DrawButtonAtBottomCenter(3, "Stage Complete", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, null, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
+                TextHelper.DrawButtonAtBottomCenter(2, "Continue", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, _btnA, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
+                TextHelper.DrawButtonAtBottomCenter(1, "Replay", _myAppDataSingle.ActionButtonTextColor, ScreenManager.ActionButtonFont, _btnY, _myAppDataSingle.TheGame.GetTitleSafeArea(), _spriteBatch, true);
             }
 
             foreach (Bee player in _myAppDataSingle.BeePlayerList)

@@ -72,7 +72,7 @@ namespace BizzyBee
 
             // Only the rank is clamped. StageNumberIndex must already be a valid index, or the
             // array access throws.
-            whichTimeRank = (int)MathHelper.Clamp((float)whichTimeRank, 0.0f, bestTimeArray[StageNumberIndex].GetUpperBound(0));
+            whichTimeRank = (int)MathHelper.Clamp(whichTimeRank, 0.0f, bestTimeArray[StageNumberIndex].GetUpperBound(0));
 
             String theString = bestTimeArray[StageNumberIndex][whichTimeRank].ToString();
 
