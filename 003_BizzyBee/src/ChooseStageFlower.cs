@@ -85,10 +85,9 @@ namespace BizzyBee
             _smileyFace.LoadContent(_myAppDataSingle.TheGame.Content);
 
             //Load Stem
-            theSuffix = "Textures/ChooseStage/FlowerStem_" + Level;
             // Each level needs its own stem texture, e.g. Level 3 loads
             // "Textures/ChooseStage/FlowerStem_3". If the asset is missing, Content.Load throws.
-            _theStem = _myAppDataSingle.TheGame.Content.Load<Texture2D>(theSuffix);
+            _theStem = _myAppDataSingle.TheGame.Content.Load<Texture2D>(ConstantHelper.StemBaseName + Level);
 
             _stemColor = GetStemColorByStageSet(StageSet);
         }
@@ -124,7 +123,6 @@ namespace BizzyBee
             float TheAngle;
             // The circle is split evenly, so 7 petals sit about 51.4 degrees apart.
             float Increment = 360f / _petalList.Capacity;
-            Vector2 ThePosition = _position;
             TheAngle = 0;
 
             string theSuffix = TextHelper.GetContentFileNameSuffix(FlowerType);
@@ -133,7 +131,7 @@ namespace BizzyBee
                 TheAngle = MathHelper.ToRadians(i * Increment);
                 // Every petal sits at the flower centre at half the flower's scale. Only the
                 // rotation spreads them around.
-                petal = new Petal(PetalColor, HitColor, TheAngle, ThePosition, _scale / 2, theSuffix);
+                petal = new Petal(PetalColor, HitColor, TheAngle, _position, _scale / 2, theSuffix);
                 petal.LoadContent(_myAppDataSingle.TheGame.Content);
                 _petalList.Add(petal);
             }

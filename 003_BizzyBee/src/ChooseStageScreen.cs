@@ -71,8 +71,6 @@ namespace BizzyBee
             _backgroundMusic = new BackgroundMusicHelper(BackgroundMusicToPlay.ChooseStage);
             _backgroundMusic.StartMusic();
 
-            int screenHeight = ScreenManager.GraphicsDevice.Viewport.Height;
-
             base.Initialize();
         }
 
@@ -265,9 +263,7 @@ namespace BizzyBee
             // Check if A button was pressed
             else if (input.IsNewButtonPress(Buttons.A, _myAppDataSingle.TheGame.MainPlayer.Controller))
             {
-                ChooseStageFlower flower = null;
-
-                flower = FindSelectStage(this._flowerList);
+                ChooseStageFlower flower = FindSelectStage(this._flowerList);
 
                 if (flower != null)
                 {
@@ -352,8 +348,7 @@ namespace BizzyBee
             // Draw Header message as to what the nubmer of buzzards is
             if (!foundStageSelected)
             {
-                string headerMsg = string.Empty;
-                headerMsg = TextHelper.GetPlayerCountText(_myAppDataSingle.BeePlayerCount) + "  Choose a location to visit";
+                string headerMsg = TextHelper.GetPlayerCountText(_myAppDataSingle.BeePlayerCount) + "  Choose a location to visit";
                 // In trial mode the header also says that the full game has more levels.
                 if (Guide.IsTrialMode)
                 {
@@ -431,9 +426,7 @@ namespace BizzyBee
 
         private ChooseStageFlower FindSelectStage(List<ChooseStageFlower> flowerList)
         {
-            ChooseStageFlower myFlower = null;
-            myFlower = flowerList.Find(IsStageSelected);
-            return myFlower;
+            return flowerList.Find(IsStageSelected);
         }
 
         private static bool IsStageSelected(ChooseStageFlower theFlower)

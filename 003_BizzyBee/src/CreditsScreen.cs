@@ -101,13 +101,13 @@ namespace BizzyBee
             _creditsXmlList = ScreenManager.Game.Content.Load<List<GameDialog>>("Dialog/Credits");
 
             _creditsText = new List<CreditsText>();
-            foreach (GameDialog i in _creditsXmlList)
+            foreach (GameDialog dialog in _creditsXmlList)
             {
-                CreditsText myTemp = new CreditsText();
-                myTemp._textId = i.TextId;
-                myTemp._textTag = i.TextTag;
-                myTemp._textMessage = i.TextMessage;
-                _creditsText.Add(myTemp);
+                CreditsText credit = new CreditsText();
+                credit._textId = dialog.TextId;
+                credit._textTag = dialog.TextTag;
+                credit._textMessage = dialog.TextMessage;
+                _creditsText.Add(credit);
             }
         }
 

@@ -303,10 +303,7 @@ namespace BizzyBee
             float radianToDraw = 0;
             // Even division of the circle. For example, 5 petals give 72° steps and 7 petals about
             // 51.4° steps.
-            float q = 360f / _petalList.Capacity;
-                       
-            //Create tmp vector position for flower center
-            Vector2 PositionOffset = _position;
+            float degreesPerPetal = 360f / _petalList.Capacity;
 
             //Name of the file to draw
             string fileNameSuffix = TextHelper.GetContentFileNameSuffix(this.FlowerType);
@@ -315,10 +312,10 @@ namespace BizzyBee
             for (int i = 0; i < _petalList.Capacity; i++)
             {
                 //Get radian draw angle for each petal
-                radianToDraw = MathHelper.ToRadians(i * q);
+                radianToDraw = MathHelper.ToRadians(i * degreesPerPetal);
 
                 //Create the petal with the flower colors
-                petalTmp = new Petal(PetalColor, HitColor, radianToDraw, PositionOffset, _scale / 2f, fileNameSuffix);
+                petalTmp = new Petal(PetalColor, HitColor, radianToDraw, _position, _scale / 2f, fileNameSuffix);
                 petalTmp.LoadContent(_myAppDataSingle.TheGame.Content);
 
                 //Add new Petal to petal array list

@@ -30,7 +30,6 @@ namespace BizzyBee
 
         void IFlowerState.Animation()
         {
-            bool hasAnimationRun = _hasAnimationRun ? true : false;
         }
 
         void IFlowerState.PlaySound()
@@ -72,10 +71,7 @@ namespace BizzyBee
 
         void IFlowerState.Update(GameTime gameTime)
         {
-            bool hasSoundPlayed = _hasSoundPlayed ? true : false;
-            float ms = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
-            UpdatePollenPuff(ms);
+            UpdatePollenPuff((float)gameTime.ElapsedGameTime.TotalSeconds);
         }
 
 
@@ -87,13 +83,8 @@ namespace BizzyBee
             if ((_timeToAddParticle < 0) && _continueToPuff)
             {
 
-                Vector2 screenPos = Vector2.Zero;
-                screenPos.X = _flower.Position.X;
-                screenPos.Y = _flower.Position.Y;
-
-
                 // Add all the particles
-                _flower.PollenPuff.AddParticles(screenPos);
+                _flower.PollenPuff.AddParticles(_flower.Position);
 
                 // Switching state here means this state's Update runs at most once more;
                 // _continueToPuff stops a second puff.

@@ -344,8 +344,7 @@ namespace BizzyBee
                 }
             }
 
-            // Same as coveredByOtherScreen || otherScreenHasFocus.
-            bool otherScreenHasFocusOrCovering = coveredByOtherScreen ? true : otherScreenHasFocus;
+            bool otherScreenHasFocusOrCovering = coveredByOtherScreen || otherScreenHasFocus;
 
             if (otherScreenHasFocusOrCovering)
             {
