@@ -22,13 +22,13 @@ namespace XmlContentGameDialog
         protected override GameDialog Read(ContentReader input, GameDialog existingInstance)
         {
             // existingInstance is ignored, so each read yields a new object.
-            GameDialog gameDialogGameText = new GameDialog();
+            GameDialog gameDialog = new GameDialog();
             // Field order must match the writer exactly (string, Int16, string); any mismatch
             // misreads the stream.
-            gameDialogGameText.TextTag = input.ReadString();
-            gameDialogGameText.TextId = input.ReadInt16();
-            gameDialogGameText.TextMessage = input.ReadString();
-            return gameDialogGameText;
+            gameDialog.TextTag = input.ReadString();
+            gameDialog.TextId = input.ReadInt16();
+            gameDialog.TextMessage = input.ReadString();
+            return gameDialog;
         }
     }
 }

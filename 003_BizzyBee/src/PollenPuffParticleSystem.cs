@@ -15,8 +15,8 @@ namespace BizzyBee
         public PollenPuffParticleSystem(BizzyBee game, int howManyEffects, float ScaleAdjustment)
             : base(game, howManyEffects)
         {
-            // Set before the base constructor can use it? No: the base constructor runs first, so
-            // InitializeConstants sees this field only if it is called later than construction.
+            // The base constructor runs first, so InitializeConstants sees this field only
+            // because it is called later, from Initialize.
             _scaleAdjustment = ScaleAdjustment;
         }
 

@@ -73,11 +73,11 @@ namespace BizzyBee
         /// Only the main player's bee is created here; a second bee is added later in HandleInput
         /// when another pad presses Start.
         /// </summary>
-        public StageScreen(BizzyBee _theGame, int StageNumber, string StageName)
+        public StageScreen(BizzyBee theGame, int StageNumber, string StageName)
         {
             _myAppDataSingle = AppDataSingle.GetSingle();
 
-            this._theGame = _theGame;
+            _theGame = theGame;
             _stageNumber = StageNumber;
             _stageName = StageName;
 
