@@ -90,9 +90,9 @@ namespace BizzyBee.Tests
         static XElement ContentXml(string asset)
         {
             string dir = System.AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "003_BizzyBee")))
+            while (!Directory.Exists(Path.Combine(dir, "BizzyBee")))
                 dir = Path.GetDirectoryName(dir);
-            return XElement.Load(Path.Combine(dir, "003_BizzyBee", "Content", asset + ".xml"));
+            return XElement.Load(Path.Combine(dir, "BizzyBee", "Content", asset + ".xml"));
         }
 
         [Fact]
